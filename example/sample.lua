@@ -1,5 +1,5 @@
 local clock = GameTime.Instance
-clock:SetServerTime(1709251200)
+clock:SetServerTime(1710460800)
 print("server date:", clock:GetServerDateTime(), "days in its month:", clock:GetDaysOfCurrentMonth())
 print("one hour, two minutes, five seconds:", GameTime.SecondToStr(3725))
 delayHide:resetHideTime(1.5)

@@ -6,7 +6,7 @@ public class GameTimeWrap {
 	public GameTimeWrap() {
 	}
 	public static void Register(LuaInterface.LuaState L) {
-		L.BeginClass(typeof(GameTime), typeof(object), (System.Type)null);
+		L.BeginClass(typeof(GameTime), typeof(object));
 		L.RegFunction("GetNowSecond", GetNowSecond);
 		L.RegFunction("GetGameTime", GetGameTime);
 		L.RegFunction("SetBeginTime", SetBeginTime);

@@ -88,9 +88,8 @@ return marker, wrap, class";
 			lua.SetTop(top);
 		}
 
-		// No base type given here is registered itself, and the third type comes only as null, so
-		// neither is used.
-		public void BeginClass(Type t, Type baseType, Type unused = null)
+		// No base type given here is registered itself, so it is not used.
+		public void BeginClass(Type t, Type baseType)
 		{
 			className = t.Name;
 			ToLua.PushMetatable(lua, t);

@@ -3,8 +3,6 @@
 /// returns how many values it pushed onto the Lua stack.
 /// </summary>
 public class GameTimeWrap {
-	public GameTimeWrap() {
-	}
 	public static void Register(LuaInterface.LuaState L) {
 		L.BeginClass(typeof(GameTime), typeof(object));
 		L.RegFunction("GetNowSecond", GetNowSecond);

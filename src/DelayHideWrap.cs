@@ -11,11 +11,11 @@ public class DelayHideWrap
 	{
 		// The base type lets scripts reach inherited MonoBehaviour members through this class.
 		L.BeginClass(typeof(DelayHide), typeof(UnityEngine.MonoBehaviour));
-		L.RegFunction("resetHideTime", new LuaCSFunction(resetHideTime));
-		L.RegFunction("reset", new LuaCSFunction(reset));
-		L.RegFunction("__eq", new LuaCSFunction(op_Equality));
-		L.RegFunction("__tostring", new LuaCSFunction(ToLua.op_ToString));
-		L.RegVar("hideTime", new LuaCSFunction(get_hideTime), new LuaCSFunction(set_hideTime));
+		L.RegFunction("resetHideTime", resetHideTime);
+		L.RegFunction("reset", reset);
+		L.RegFunction("__eq", op_Equality);
+		L.RegFunction("__tostring", ToLua.op_ToString);
+		L.RegVar("hideTime", get_hideTime, set_hideTime);
 		L.EndClass();
 	}
 

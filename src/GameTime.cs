@@ -6,7 +6,7 @@ using System;
 /// </summary>
 public class GameTime
 {
-	public static DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime();
+	public static DateTime startTime = DateTime.UnixEpoch.ToLocalTime();
 	static GameTime instance;
 	uint beginTime;
 	uint serverTime;

@@ -132,17 +132,7 @@ public class DelayHideTests : LuaTest
 	}
 
 	[Fact]
-	public void HidesOnceHideTimeIsReached()
-	{
-		L.DoString("d:resetHideTime(1)");
-		Play(3);
-		Assert.True(panel.activeSelf);
-		Play(1);
-		Assert.False(panel.activeSelf);
-	}
-
-	[Fact]
-	public void ResetsRestartTheDelay()
+	public void HidesOnceHideTimeHasPassedSinceTheLastReset()
 	{
 		L.DoString("d:resetHideTime(1)");
 		Play(3);

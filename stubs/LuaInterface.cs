@@ -210,7 +210,7 @@ return marker, wrap, class";
 
 		public static int op_ToString(IntPtr L)
 		{
-			Lua.FromIntPtr(L).PushString(Convert.ToString(ToObject(L, 1)));
+			LuaDLL.lua_pushstring(L, Convert.ToString(ToObject(L, 1)));
 			return 1;
 		}
 
